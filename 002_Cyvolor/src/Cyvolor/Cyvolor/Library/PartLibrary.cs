@@ -9,18 +9,18 @@ namespace Cyvolor
 {
     internal class PartLibrary
     {
-        private Dictionary<string, Part> parts;
+        private Dictionary<string, FileTypes.Part> parts;
         private Dictionary<string, Texture2D> partImages;
         private ContentManager content;
 
         public PartLibrary(ContentManager content) {
             this.content = content;
 
-            this.parts = new Dictionary<string, Part>();
+            this.parts = new Dictionary<string, FileTypes.Part>();
             this.partImages = new Dictionary<string, Texture2D>();
         }
 
-        private Part getPart(string name)
+        private FileTypes.Part getPart(string name)
         {
             this.loadIfNew(name);
 
@@ -36,14 +36,14 @@ namespace Cyvolor
 
         public Vector2 getSize(string name)
         {
-            Part part = this.getPart(name);
+            FileTypes.Part part = this.getPart(name);
 
             return part.size;
         }
 
         public int getCollision(string name, int posX, int posY)
         {
-            Part part = this.getPart(name);
+            FileTypes.Part part = this.getPart(name);
 
             return part.collision[posX + posY * (int)part.size.X];
         }
@@ -58,7 +58,7 @@ namespace Cyvolor
             if (!parts.ContainsKey(name))
             {
                 // This part is new, load it from file
-                Part part = content.Load<Part>("Parts\\"+name);
+                FileTypes.Part part = content.Load<FileTypes.Part>("Parts\\"+name);
                 Texture2D partImage = content.Load<Texture2D>("Images\\" + name);
 
                 // and add it to the library
