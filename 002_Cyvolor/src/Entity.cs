@@ -503,7 +503,7 @@ namespace Cyvolor
 
             if (testPos.X == 0)
             {
-                return new Vector2(0,testPos.Y);
+                return new Vector2(0,testPos.Y - Math.Sign(testPos.Y));
             }
 
             if (testPos.Y == 0)
