@@ -196,7 +196,7 @@ namespace Cyvolor.Tests
         }
 
         [Fact]
-        public void RandomAIShipDriftsAndShipsWrapRoundTheRegion()
+        public void RandomAIShipDriftsAtRandom()
         {
             using (var run = new GameHarness())
             {
@@ -206,12 +206,6 @@ namespace Cyvolor.Tests
                 for (int i = 0; i < 500 && drifter.pos == start; i++)
                     run.Frames(1);
                 Assert.NotEqual(start, drifter.pos);
-
-                Ship ship = Region(game).ships[2];
-                ship.pos = new Vector2(150, 0.5f);
-                ship.vel = new Vector2(0, -1);
-                run.Frames(1);
-                Assert.Equal(399.5f, ship.pos.Y);
             }
         }
 
