@@ -1,7 +1,6 @@
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Cyvolor.Modules;
 using Cyvolor.Screens;
 using Xunit;
 
