@@ -83,10 +83,10 @@ namespace Cyvolor.Tests
         }
 
         [Fact]
-        public void KeyConfigGivesKanjiForAnActionMissingFromTheFile()
+        public void KeyConfigSkipsAnEmptyLineAndGivesKanjiForAnActionMissingFromTheFile()
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, "jump:Space\n");
+            File.WriteAllText(path, "jump:Space\n\n");
             KeyConfig config = new KeyConfig(path);
             File.Delete(path);
 

@@ -78,7 +78,7 @@ namespace Cyvolor.Tests
         }
 
         [Fact]
-        public void EntityFallsLandsIsStoppedByAWallAndJumpsOnlyFromTheGround()
+        public void EntityFallsLandsIsStoppedByAWallOrABlockAtItsHeadAndJumpsOnlyFromTheGround()
         {
             using (var run = new GameHarness())
             {
@@ -91,6 +91,11 @@ namespace Cyvolor.Tests
                     player.update(ship);
                 Assert.Equal(7, player.pos.Y, 3);
                 Assert.False(player.airborne(ship));
+
+                ship.addPart("Barrier", new Vector2(6, 7), run.Game.Content, run.Graphics);
+                player.vel.X = player.maxVel.X;
+                player.update(ship);
+                Assert.Equal(new Vector2(4, 7), player.pos);
 
                 for (int i = 0; i < 30; i++)
                 {

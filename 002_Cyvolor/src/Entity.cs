@@ -508,7 +508,7 @@ namespace Cyvolor
 
             if (testPos.Y == 0)
             {
-                return new Vector2(testPos.X, 0);
+                return new Vector2(testPos.X - Math.Sign(testPos.X), 0);
             }
 
             if (Math.Abs(testPos.X) > Math.Abs(testPos.Y))

@@ -16,6 +16,8 @@ namespace Cyvolor
                 while (!reader.EndOfStream)
                 {
                     string line = reader.ReadLine();
+                    if (line.Trim() == "")
+                        continue;
                 
                     string[] sLine = line.Split(':');
 
