@@ -8,25 +8,29 @@ namespace Cyvolor.Modules
     {
         public bool popupActive = false;
 
-        public abstract void update(Part parentPart, Ship parentShip, Region region); /// <summary>
+        /// <summary>
         /// Updates the module
         /// </summary>
         /// <param name="parentPart">The part that owns this module</param>
         /// <param name="parentShip">The ship that contains the part that owns this module</param>
-        public abstract void interact(Entity player, Part parentPart, Ship parentShip, Region region); /// <summary>
+        public abstract void update(Part parentPart, Ship parentShip, Region region);
+        /// <summary>
         /// Called when the player interacts with the module
         /// </summary>
         /// <param name="parentPart">The part that owns this module</param>
         /// <param name="parentShip">The ship that contains the part that owns this module</param>
-        public abstract void draw(SpriteBatch spriteBatch, Ship parentShip, Region region); /// <summary>
+        public abstract void interact(Entity player, Part parentPart, Ship parentShip, Region region);
+        /// <summary>
         /// Draws the module interface
         /// </summary>
         /// <param name="parentShip">The ship this module is on</param>
+        public abstract void draw(SpriteBatch spriteBatch, Ship parentShip, Region region);
 
-        public static Module getModule(string name, ContentManager content, GraphicsDeviceManager graphics) /// <summary>
+        /// <summary>
         /// Creates a new module of the named type
         /// </summary>
         /// <param name="name">The name of the type of module</param>
+        public static Module getModule(string name, ContentManager content, GraphicsDeviceManager graphics)
         {
             switch (name)
             {

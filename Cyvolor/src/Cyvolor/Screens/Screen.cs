@@ -10,35 +10,40 @@ namespace Cyvolor.Screens
         public bool canUpdate = true;
         public bool canDraw = true;
 
-        public abstract void update(GameTime gameTime); /// <summary>
+        /// <summary>
         /// Updates the screen
         /// </summary>
-        public abstract void draw(GameTime gameTime, SpriteBatch spriteBatch); /// <summary>
+        public abstract void update(GameTime gameTime);
+        /// <summary>
         /// Draws the screen
         /// </summary>
+        public abstract void draw(GameTime gameTime, SpriteBatch spriteBatch);
         public event closeScreenHandler closeScreen;
         public event newScreenHandler addScreen;
         public event quitHandler quit;
 
 
-        protected virtual void onCloseScreen(Screen sender) /// <summary>
+        /// <summary>
         /// Signals to close this screen and its subscreens
         /// </summary>
+        protected virtual void onCloseScreen(Screen sender)
         {
             closeScreen(sender, 0, 1);
         }
-        protected virtual void onCloseScreen(Screen sender, int deleteBelow) /// <summary>
+        /// <summary>
         /// Signals to close this screen and its subscreens
         /// </summary>
         /// <param name="deleteBelow">Delete this many screens below or -1 for all</param>
+        protected virtual void onCloseScreen(Screen sender, int deleteBelow)
         {
             closeScreen(sender, deleteBelow, 1);
         }
-        protected virtual void onCloseScreen(Screen sender, int deleteBelow, int unhideBelow) /// <summary>
+        /// <summary>
         /// Signals to close this screen and its subscreens
         /// </summary>
         /// <param name="deleteBelow">Delete this many screens below or -1 for all</param>
         /// <param name="unhideBelow">Make this number of screens below to no longer be hidden</param>
+        protected virtual void onCloseScreen(Screen sender, int deleteBelow, int unhideBelow)
         {
             closeScreen(sender, deleteBelow, unhideBelow);
         }
@@ -46,9 +51,10 @@ namespace Cyvolor.Screens
         {
             addScreen(sender, newScreen, action);
         }
-        protected virtual void onQuit() /// <summary>
+        /// <summary>
         /// Quits the game
         /// </summary>
+        protected virtual void onQuit()
         {
             quit();
         }
