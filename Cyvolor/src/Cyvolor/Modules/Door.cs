@@ -11,7 +11,7 @@ namespace Cyvolor.Modules
         int autoClose = -1;
         int timerStart = 100;
 
-        public override void update(Part parentPart, Ship parentShip, Cyvolor.Region region)
+        public override void update(Part parentPart, Ship parentShip, Region region)
         {
             if (autoClose == 0)
             {
@@ -24,7 +24,7 @@ namespace Cyvolor.Modules
             }
         }
 
-        public override void interact(Entity player, Part parentPart, Ship parentShip, Cyvolor.Region region)
+        public override void interact(Entity player, Part parentPart, Ship parentShip, Region region)
         {
             if (parentPart.currentState == "closed")
             {

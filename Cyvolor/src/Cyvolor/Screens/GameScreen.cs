@@ -1,8 +1,10 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using System;
 using System.Collections.Generic;
+using Cyvolor.Modules;
 
 namespace Cyvolor.Screens
 {
@@ -127,19 +129,19 @@ namespace Cyvolor.Screens
             //Do not update the screen if a popup is active
             if (isPopupActive(activeShip) == null) {
                 //Open pause menu
-                if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("pause")))
+                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("pause")))
                 {
                     onNewScreen(this, new PauseMenu(content, graphics), Screen.SwitchAction.PausePrevious);
 
                 }
 
                 //Move the player left or right
-                if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("moveLeft")))
+                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("moveLeft")))
                 {
                     //Move player left
                     activePlayer.vel.X = -(activePlayer.maxVel.X);
                 }
-                else if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("moveRight")))
+                else if (Keyboard.GetState().IsKeyDown(kConfig.getKey("moveRight")))
                 {
                     //Move player right
                     activePlayer.vel.X = activePlayer.maxVel.X;
@@ -151,13 +153,13 @@ namespace Cyvolor.Screens
                 }
 
                 //Jump the player
-                if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("jump")))
+                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("jump")))
                 {
                     activePlayer.jump(activeShip);
                 }
 
                 //Limit the number of times the key button will activate if held down
-                if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("interact")) & !interactDown)
+                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("interact")) & !interactDown)
                 {
                     //Set the flag
                     interactDown = true;
@@ -172,31 +174,31 @@ namespace Cyvolor.Screens
                         }
                     }
                 }
-                else if (!Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("interact")) & interactDown)
+                else if (!Keyboard.GetState().IsKeyDown(kConfig.getKey("interact")) & interactDown)
                 {
                     //Button is no longer being pressed, reset the flag
                     interactDown = false;
                 }
 
                 //Player mode switching
-                if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("defaultMode")))
+                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("defaultMode")))
                 {
                     playerMode = 0;
                 }
-                else if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("buildRoomMode")))
+                else if (Keyboard.GetState().IsKeyDown(kConfig.getKey("buildRoomMode")))
                 {
                     playerMode = 1;
 
                 }
-                else if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("deleteRoomMode")))
+                else if (Keyboard.GetState().IsKeyDown(kConfig.getKey("deleteRoomMode")))
                 {
                     playerMode = 2;
                 }
-                else if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("buildPartMode")))
+                else if (Keyboard.GetState().IsKeyDown(kConfig.getKey("buildPartMode")))
                 {
                     playerMode = 3;
                 }
-                else if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("deletePartMode")))
+                else if (Keyboard.GetState().IsKeyDown(kConfig.getKey("deletePartMode")))
                 {
                     playerMode = 4;
                 }
@@ -205,20 +207,20 @@ namespace Cyvolor.Screens
                 if (playerMode == 1)
                 {
                     //Add a rectangle that is clicked by the mouse
-                    if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Pressed & !buildingRoom)
+                    if (Mouse.GetState().LeftButton == ButtonState.Pressed & !buildingRoom)
                     {
                         //Record our rectangle start position
                         buildingRoom = true;
-                        startPos = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                        startPos = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
                     }
-                    else if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Released & buildingRoom)
+                    else if (Mouse.GetState().LeftButton == ButtonState.Released & buildingRoom)
                     {
 
                         //Create our room on the ship
                         buildingRoom = false; //We are finished drawing
 
                         //Get the second corner of the rectangle
-                        Vector2 endPos = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                        Vector2 endPos = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
                         Rectangle room = getRect(startPos, endPos); //Create the rectangle
 
                         if (roomsCanOverlap)
@@ -248,10 +250,10 @@ namespace Cyvolor.Screens
                 else if (playerMode == 2)
                 {
                     //Remove a rectangle that is selected by the mouse
-                    if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Pressed & !deletingRoom)
+                    if (Mouse.GetState().LeftButton == ButtonState.Pressed & !deletingRoom)
                     {
                         deletingRoom = true;
-                        Vector2 point = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                        Vector2 point = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
                         List<Rectangle> toDelete = new List<Rectangle>();
 
                         foreach (Rectangle room in activeShip.rooms)
@@ -274,7 +276,7 @@ namespace Cyvolor.Screens
 
                         }
                     }
-                    else if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Released & deletingRoom)
+                    else if (Mouse.GetState().LeftButton == ButtonState.Released & deletingRoom)
                     {
                         deletingRoom = false;
                     }
@@ -285,7 +287,7 @@ namespace Cyvolor.Screens
                 else if (playerMode == 3)
                 {
                     //Switch which part they are building with
-                    if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectForward")) & !switchPart)
+                    if (Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectForward")) & !switchPart)
                     {
                         switchPart = true;
 
@@ -299,7 +301,7 @@ namespace Cyvolor.Screens
                         }
 
                     }
-                    else if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectBack")) & !switchPart)
+                    else if (Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectBack")) & !switchPart)
                     {
                         switchPart = true;
 
@@ -312,21 +314,21 @@ namespace Cyvolor.Screens
                             selectedPart = (totalParts - 1);
                         }
                     }
-                    else if (!Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectForward")) & !Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectBack")) & switchPart)
+                    else if (!Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectForward")) & !Keyboard.GetState().IsKeyDown(kConfig.getKey("partSelectBack")) & switchPart)
                     {
                         switchPart = false;
 
                     }
 
-                    if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Pressed & !buildingPart)
+                    if (Mouse.GetState().LeftButton == ButtonState.Pressed & !buildingPart)
                     {
                         buildingPart = true;
 
-                        Vector2 place = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                        Vector2 place = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
                         Vector2 finalPos = new Vector2((float)Math.Floor(place.X), (float)Math.Floor(place.Y)); //Round position to nearest block
                         activeShip.parts.Add(new Part(getPartName(selectedPart), finalPos, content, graphics));
                     }
-                    else if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Released & buildingPart)
+                    else if (Mouse.GetState().LeftButton == ButtonState.Released & buildingPart)
                     {
                         buildingPart = false;
                     }
@@ -334,7 +336,7 @@ namespace Cyvolor.Screens
                 else if (playerMode == 4)
                 {
                     //Remove a part that is selected by the mouse
-                    if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Pressed & !deletingPart)
+                    if (Mouse.GetState().LeftButton == ButtonState.Pressed & !deletingPart)
                     {
                         deletingPart = true;
 
@@ -344,7 +346,7 @@ namespace Cyvolor.Screens
                         {
                             Rectangle drawRect = getDrawRect(part.size, part.pos, tileSize, Vector2.One, getPan(activeCamera.pos));
 
-                            if (drawRect.Contains(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y))
+                            if (drawRect.Contains(Mouse.GetState().X, Mouse.GetState().Y))
                             {
                                 toDelete.Add(part);
                             }
@@ -355,14 +357,14 @@ namespace Cyvolor.Screens
                             activeShip.parts.Remove(part);
                         }
                     }
-                    else if (Microsoft.Xna.Framework.Input.Mouse.GetState().LeftButton == Microsoft.Xna.Framework.Input.ButtonState.Released & deletingPart)
+                    else if (Mouse.GetState().LeftButton == ButtonState.Released & deletingPart)
                     {
                         deletingPart = false;
                     }
                 }
 
                 //Enable/disable debug
-                if (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & !tildeDown)
+                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & !tildeDown)
                 {
                     //Set the tildeDown state to down
                     tildeDown = true;
@@ -377,7 +379,7 @@ namespace Cyvolor.Screens
                         debugEnabled = false;
                     }
                 }
-                else if (!Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & tildeDown)
+                else if (!Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & tildeDown)
                 {
                     //Set the tildeDown state to up
                     tildeDown = false;
@@ -427,7 +429,7 @@ namespace Cyvolor.Screens
             //DrawModePreview
             if (playerMode == 1)
             {
-                Vector2 cur = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                Vector2 cur = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
                 Color curColor = Color.Green;
                 if (buildingRoom)
                 {
@@ -469,7 +471,7 @@ namespace Cyvolor.Screens
             }
             else if (playerMode == 2)
             {
-                Vector2 cur = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                Vector2 cur = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
 
                 foreach (Rectangle room in activeShip.rooms)
                 {
@@ -486,7 +488,7 @@ namespace Cyvolor.Screens
             else if (playerMode == 3)
             {
                 //Draw the preview of the selected part
-                Vector2 cur = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                Vector2 cur = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
                 string type = "";
 
                 type = getPartName(selectedPart);
@@ -507,8 +509,8 @@ namespace Cyvolor.Screens
                 spriteBatch.DrawString(font, "Airborne: " + isAirborne.ToString(), new Vector2(0, 60), Color.Red);
                 spriteBatch.DrawString(font, "Adjust: " + adjust.X + ", " + adjust.Y, new Vector2(0, 80), Color.Red);
                 spriteBatch.DrawString(font, "CanInteract: " + canInteract.ToString(), new Vector2(0, 100), Color.Red);
-                spriteBatch.DrawString(font, "MousePos(Raw): " + Microsoft.Xna.Framework.Input.Mouse.GetState().X + ", " + Microsoft.Xna.Framework.Input.Mouse.GetState().Y, new Vector2(0, 120), Color.Red);
-                Vector2 mousePos = getPos(new Vector2(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
+                spriteBatch.DrawString(font, "MousePos(Raw): " + Mouse.GetState().X + ", " + Mouse.GetState().Y, new Vector2(0, 120), Color.Red);
+                Vector2 mousePos = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
                 spriteBatch.DrawString(font, "MousePos(Coord): " + mousePos.X + ", " + mousePos.Y, new Vector2(0, 140), Color.Red);
                 spriteBatch.DrawString(font, "MousePos(Int): " + Math.Floor(mousePos.X) + ", " + Math.Floor(mousePos.Y), new Vector2(0, 160), Color.Red);
                 spriteBatch.DrawString(font, "Framerate: " + framerate, new Vector2(0, 180), Color.Red);
@@ -536,7 +538,7 @@ namespace Cyvolor.Screens
             spriteBatch.DrawString(font, mode, new Vector2(0, graphics.PreferredBackBufferHeight - 20), Color.Red);
 
             //Draw any active popups
-            Cyvolor.Modules.Module popup = isPopupActive(activeShip);
+            Module popup = isPopupActive(activeShip);
             if (popup != null)
             {
                 popup.draw(spriteBatch, activeShip, activeRegion);
@@ -624,7 +626,7 @@ namespace Cyvolor.Screens
                  if (playerMode == 4)
                  {
                      Rectangle test = getDrawRect(size, part.pos, tileSize, Vector2.One, getPan(activeCamera.pos));
-                     if (test.Contains(Microsoft.Xna.Framework.Input.Mouse.GetState().X, Microsoft.Xna.Framework.Input.Mouse.GetState().Y))
+                     if (test.Contains(Mouse.GetState().X, Mouse.GetState().Y))
                      {
                          color = Color.Red;
                      }
@@ -707,11 +709,11 @@ namespace Cyvolor.Screens
          }
 
          //Determines if any of the parts in our ship are active and will be drawn preferentially
-         private Cyvolor.Modules.Module isPopupActive(Ship ship)
+         private Module isPopupActive(Ship ship)
          {
              foreach (Part part in ship.parts)
              {
-                 foreach (Cyvolor.Modules.Module module in part.modules)
+                 foreach (Module module in part.modules)
                  {
                      //Test which module is active
                      if (module.popupActive)
