@@ -16,8 +16,7 @@ namespace Cyvolor
 
         public void update()
         {
-            Vector2 distanceToTarget = new Vector2();
-            distanceToTarget = (targetPos - pos) * speed;
+            Vector2 distanceToTarget = (targetPos - pos) * speed;
 
             pos += distanceToTarget;
         }

@@ -70,9 +70,9 @@ namespace Cyvolor.Modules
                 {
                     action = true;
 
-                    Vector2 mouseClick = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
+                    Point mouseClick = new Point(Mouse.GetState().X, Mouse.GetState().Y);
 
-                    if (upRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    if (upRect.Contains(mouseClick))
                     {
                         if (moveDir == 1)
                         {
@@ -83,7 +83,7 @@ namespace Cyvolor.Modules
                             move(1, parentShip, parentPart);
                         }
                     }
-                    else if (upRightRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    else if (upRightRect.Contains(mouseClick))
                     {
                         if (moveDir == 2)
                         {
@@ -94,7 +94,7 @@ namespace Cyvolor.Modules
                             move(2, parentShip, parentPart);
                         }
                     }
-                    else if (rightRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    else if (rightRect.Contains(mouseClick))
                     {
                         if (moveDir == 3)
                         {
@@ -105,7 +105,7 @@ namespace Cyvolor.Modules
                             move(3, parentShip, parentPart);
                         }
                     }
-                    else if (downRightRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    else if (downRightRect.Contains(mouseClick))
                     {
                         if (moveDir == 4)
                         {
@@ -116,7 +116,7 @@ namespace Cyvolor.Modules
                             move(4, parentShip, parentPart);
                         }
                     }
-                    else if (downRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    else if (downRect.Contains(mouseClick))
                     {
                         if (moveDir == 5)
                         {
@@ -127,7 +127,7 @@ namespace Cyvolor.Modules
                             move(5, parentShip, parentPart);
                         }
                     }
-                    else if (downLeftRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    else if (downLeftRect.Contains(mouseClick))
                     {
                         if (moveDir == 6)
                         {
@@ -138,7 +138,7 @@ namespace Cyvolor.Modules
                             move(6, parentShip, parentPart);
                         }
                     }
-                    else if (leftRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    else if (leftRect.Contains(mouseClick))
                     {
                         if (moveDir == 7)
                         {
@@ -149,7 +149,7 @@ namespace Cyvolor.Modules
                             move(7, parentShip, parentPart);
                         }
                     }
-                    else if (upLeftRect.Contains((int)mouseClick.X, (int)mouseClick.Y))
+                    else if (upLeftRect.Contains(mouseClick))
                     {
                         if (moveDir == 8)
                         {

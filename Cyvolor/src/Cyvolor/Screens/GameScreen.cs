@@ -458,8 +458,7 @@ namespace Cyvolor.Screens
                 {
                     foreach (Rectangle room in activeShip.rooms)
                     {
-                        Rectangle preview = room;
-                        Rectangle pos = preview; pos.Inflate(1, 1);
+                        Rectangle pos = room; pos.Inflate(1, 1);
                         if (pos.Contains((int)Math.Floor(cur.X), (int)Math.Floor(cur.Y)) & !roomsCanOverlap)
                         {
                             curColor = Color.Red;
@@ -489,11 +488,7 @@ namespace Cyvolor.Screens
             {
                 //Draw the preview of the selected part
                 Vector2 cur = getPos(new Vector2(Mouse.GetState().X, Mouse.GetState().Y), tileSize, Vector2.One, getPan(activeCamera.pos));
-                string type = "";
-
-                type = getPartName(selectedPart);
-
-
+                string type = getPartName(selectedPart);
 
                 //Preview the part
                 Part ppart = new Part(type, cur, content, graphics);
