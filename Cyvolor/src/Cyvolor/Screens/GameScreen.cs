@@ -33,7 +33,7 @@ namespace Cyvolor.Screens
         int selectedPart = 0;
         int totalParts = 9;
         bool interactDown = false;
-        bool tildeDown = false;
+        bool debugDown = false;
 
         //Debug
         bool debugEnabled = false;
@@ -364,10 +364,10 @@ namespace Cyvolor.Screens
                 }
 
                 //Enable/disable debug
-                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & !tildeDown)
+                if (Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & !debugDown)
                 {
-                    //Set the tildeDown state to down
-                    tildeDown = true;
+                    //Set the debugDown state to down
+                    debugDown = true;
 
                     //Toggle debug mode
                     if (!debugEnabled)
@@ -379,10 +379,10 @@ namespace Cyvolor.Screens
                         debugEnabled = false;
                     }
                 }
-                else if (!Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & tildeDown)
+                else if (!Keyboard.GetState().IsKeyDown(kConfig.getKey("debug")) & debugDown)
                 {
-                    //Set the tildeDown state to up
-                    tildeDown = false;
+                    //Set the debugDown state to up
+                    debugDown = false;
                 }
             }
             else
