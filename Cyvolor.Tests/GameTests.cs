@@ -232,6 +232,16 @@ namespace Cyvolor.Tests
                 run.Mouse(to.X, to.Y, false);
                 run.Frames(1);
                 Assert.Equal(5, ship.rooms.Count);
+
+                // A drag left for another mode is dropped: no room from its start on coming back
+                from = Screen(game, 2.5f, 22.5f);
+                to = Screen(game, 5.5f, 24.5f);
+                run.Mouse(from.X, from.Y, true);
+                run.Frames(1);
+                run.Press(Keys.D1);
+                run.Mouse(to.X, to.Y, false);
+                run.Press(Keys.D2);
+                Assert.Equal(5, ship.rooms.Count);
             }
         }
 

@@ -203,6 +203,12 @@ namespace Cyvolor.Screens
                     playerMode = 4;
                 }
 
+                //A room still being dragged is dropped when leaving build room mode
+                if (playerMode != 1)
+                {
+                    buildingRoom = false;
+                }
+
                 //Player modes
                 if (playerMode == 1)
                 {
